@@ -22,6 +22,16 @@ namespace TeletextMeddler
 
         private PictureBox PBViewer;
 
+        // The viewer can hold the focus, which keeps it away from the boxes that TTCursor leaves alone.
+        private class ViewerBox : PictureBox
+        {
+            public ViewerBox()
+            {
+                SetStyle(ControlStyles.Selectable, true);
+                TabStop = true;
+            }
+        }
+
         public Main()
         {
             FileMgr = new TTFileManager(this);
@@ -70,7 +80,7 @@ namespace TeletextMeddler
             Bind(bLoad);
             FileMgr.New();
             FileMgr.File = sFile;
-            ActiveControl = null;
+            ActiveControl = PBViewer;
         }
 
         public void OpenFileDialog()
@@ -271,7 +281,8 @@ namespace TeletextMeddler
 
         private void Viewer_MouseDown(object sender, MouseEventArgs e)
         {
-            ActiveControl = null;
+            // The viewer takes the focus from the side panel, so that the keys reach the cursor.
+            PBViewer.Focus();
             MouseEventArgs mXY = ViewerArgs(sender, e);
             TextCursor.ClickXY(mXY);
             if (e.Button == MouseButtons.Right && !Viewer.Blank)
@@ -330,7 +341,7 @@ namespace TeletextMeddler
             tsAddress.Items.AddRange(new ToolStripItem[]
             {
                 new ToolStripLabel("Page"), TTUI.ABMag, TTUI.ABPage, new ToolStripLabel("/"), TTUI.ABSPage,
-                new ToolStripLabel("#"), TTUI.ABInst, new ToolStripSpring(), TTUI.ABBack, TTUI.ABNext
+                new ToolStripLabel("#"), TTUI.ABInst, TTUI.ABBack, TTUI.ABNext, new ToolStripSpring()
             });
 
             // Menus
@@ -381,7 +392,7 @@ namespace TeletextMeddler
             });
 
             // Viewer, with the cursor box on it
-            PBViewer = new PictureBox { Location = new Point(4, 4), Size = new Size(480, 300), BackColor = Color.Black };
+            PBViewer = new ViewerBox { Location = new Point(4, 4), Size = new Size(480, 300), BackColor = Color.Black };
             TTUI.Cursor = new PictureBox { Size = new Size(12, 12), Visible = false };
             PBViewer.Controls.Add(TTUI.Cursor);
             TTUI.RClick = new ContextMenuStrip();
