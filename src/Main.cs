@@ -22,7 +22,9 @@ namespace TeletextMeddler
 
         private PictureBox PBViewer;
 
-        // The viewer can hold the focus, which keeps it away from the boxes that TTCursor leaves alone.
+        // The viewer can hold the focus, which keeps it away from the boxes that TTCursor leaves
+        // alone, and takes every character and the keys that would otherwise move the focus or
+        // press a button, so that they reach TTCursor through the window's KeyPreview.
         private class ViewerBox : PictureBox
         {
             public ViewerBox()
@@ -30,6 +32,23 @@ namespace TeletextMeddler
                 SetStyle(ControlStyles.Selectable, true);
                 TabStop = true;
             }
+
+            protected override bool IsInputKey(Keys keyData)
+            {
+                switch (keyData)
+                {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Left:
+                case Keys.Right:
+                case Keys.Enter:
+                case Keys.Escape:
+                    return true;
+                }
+                return base.IsInputKey(keyData);
+            }
+
+            protected override bool IsInputChar(char charCode) => true;
         }
 
         public Main()
@@ -241,25 +260,6 @@ namespace TeletextMeddler
         #endregion
 
         #region Keys and mouse
-        protected override bool ProcessDialogKey(Keys keyData)
-        {
-            // These would move the focus or press a button; the cursor takes them unless a box
-            // that uses them has the focus.
-            if (!(ActiveControl is TextBoxBase || ActiveControl is ListControl))
-                switch (keyData)
-                {
-                case Keys.Up:
-                case Keys.Down:
-                case Keys.Left:
-                case Keys.Right:
-                case Keys.Enter:
-                case Keys.Escape:
-                    OnKeyDown(new KeyEventArgs(keyData));
-                    return true;
-                }
-            return base.ProcessDialogKey(keyData);
-        }
-
         private void Main_KeyDown(object sender, KeyEventArgs e)
         {
             TextCursor.CTRL(e);
