@@ -250,12 +250,16 @@ namespace TeletextMeddler
             byte[] bDCLC = Viewer.Page.Data.DCLC;
             using (var fEdit = new FTEditor(Viewer.Page.FastText, ftOut, bDCLC))
                 if (fEdit.ShowDialog(this) == DialogResult.OK)
-                {
-                    Viewer.Page.SetFastText(ftOut, bDCLC);
-                    Viewer.PopulateFastText();
-                    Viewer.Refresh();
-                    FileMgr.Modified = true;
-                }
+                    SetFastText(ftOut, bDCLC);
+        }
+
+        // Writes the FastText editor's links and codes to the shown page's packet 27.
+        public void SetFastText(TTFastText ftIn, byte[] bDCLC)
+        {
+            Viewer.Page.SetFastText(ftIn, bDCLC);
+            Viewer.PopulateFastText();
+            Viewer.Refresh();
+            FileMgr.Modified = true;
         }
         #endregion
 
