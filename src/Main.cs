@@ -146,6 +146,7 @@ namespace TeletextMeddler
             Viewer.Page = null;
             TextCursor.Reset();
             StatusBar.Pages = 0;
+            StatusBar.CRCTree = new TTCRCBinder().CRCTree;
             FileMgr.Close();
         }
         #endregion
@@ -267,6 +268,8 @@ namespace TeletextMeddler
         private void Main_KeyDown(object sender, KeyEventArgs e)
         {
             TextCursor.CTRL(e);
+            // A key that CTRL took (Ctrl++ and Ctrl+- among them) is not typed as well.
+            e.SuppressKeyPress = e.Handled;
             TextCursor.Command(e.KeyCode);
         }
 
