@@ -424,6 +424,18 @@ namespace TeletextMeddler
             {
                 Place(new DividingLine());
             }
+            // A hex box with its Set button, MSet[iSet].
+            TextBox HexRow(string sLabel, int iDigits, int iSet, EventHandler eSet)
+            {
+                Place(new Label { Text = sLabel, AutoSize = true });
+                var tbHex = new TextBox { Width = 100, MaxLength = iDigits };
+                TTUI.MSet[iSet] = new Button { Text = "Set", Width = 70, Height = 22 };
+                TTUI.MSet[iSet].Click += eSet;
+                Place(tbHex, 0, false);
+                Place(TTUI.MSet[iSet], 104);
+                Divide();
+                return tbHex;
+            }
 
             TTUI.CFlags = new CheckedListBox { Width = 174, Height = 124, CheckOnClick = true, IntegralHeight = false };
             TTUI.CFlags.Items.AddRange(new object[]
@@ -440,20 +452,8 @@ namespace TeletextMeddler
             TTUI.CLang.SelectedIndexChanged += CLang_SelectedIndexChanged;
             Place(TTUI.CLang);
             Divide();
-            Place(new Label { Text = "Character", AutoSize = true });
-            TTUI.TBChar = new TextBox { Width = 100, MaxLength = 2 };
-            TTUI.MSet[0] = new Button { Text = "Set", Width = 70, Height = 22 };
-            TTUI.MSet[0].Click += SetChar_Click;
-            Place(TTUI.TBChar, 0, false);
-            Place(TTUI.MSet[0], 104);
-            Divide();
-            Place(new Label { Text = "CRC", AutoSize = true });
-            TTUI.TBCRC = new TextBox { Width = 100, MaxLength = 4 };
-            TTUI.MSet[1] = new Button { Text = "Set", Width = 70, Height = 22 };
-            TTUI.MSet[1].Click += SetCRC_Click;
-            Place(TTUI.TBCRC, 0, false);
-            Place(TTUI.MSet[1], 104);
-            Divide();
+            TTUI.TBChar = HexRow("Character", 2, 0, SetChar_Click);
+            TTUI.TBCRC = HexRow("CRC", 4, 1, SetCRC_Click);
             Place(new Label { Text = "FastText", AutoSize = true });
             Color[] cLinks = { Color.Red, Color.Lime, Color.Yellow, Color.Cyan, Color.WhiteSmoke, Color.Gainsboro };
             for (int i = 0; i < 6; i++)
