@@ -348,7 +348,7 @@ namespace TeletextMeddler
             tsAddress.Items.AddRange(new ToolStripItem[]
             {
                 new ToolStripLabel("Page"), TTUI.ABMag, TTUI.ABPage, new ToolStripLabel("/"), TTUI.ABSPage,
-                new ToolStripLabel("#"), TTUI.ABInst, TTUI.ABBack, TTUI.ABNext, new ToolStripSpring()
+                new ToolStripLabel("#"), TTUI.ABInst, TTUI.ABBack, TTUI.ABNext
             });
 
             // Menus
