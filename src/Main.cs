@@ -218,24 +218,23 @@ namespace TeletextMeddler
             FileMgr.Modified = true;
         }
 
-        // A box that does not hold a hex value up to iMax turns red.
-        private static bool Hex(TextBox tbIn, int iMax, out int iOut)
+        // A box that does not hold one to iDigits hex digits turns red.
+        private static bool Hex(TextBox tbIn, int iDigits, out int iOut)
         {
-            bool bOK = int.TryParse(tbIn.Text, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out iOut) &&
-                       iOut >= 0 && iOut <= iMax;
+            bool bOK = TTValidate.Hex(tbIn.Text, iDigits, out iOut);
             tbIn.BackColor = bOK ? SystemColors.Window : Color.Red;
             return bOK;
         }
 
         private void SetChar_Click(object sender, EventArgs e)
         {
-            if (Hex(TTUI.TBChar, 0xFF, out int iChar))
+            if (Hex(TTUI.TBChar, 2, out int iChar))
                 TextCursor.Set((byte)iChar);
         }
 
         private void SetCRC_Click(object sender, EventArgs e)
         {
-            if (!Hex(TTUI.TBCRC, 0xFFFF, out int iCRC) || Viewer.Blank)
+            if (!Hex(TTUI.TBCRC, 4, out int iCRC) || Viewer.Blank)
                 return;
             Viewer.Page.CRC = (ushort)iCRC;
             Viewer.PopulateFastText();

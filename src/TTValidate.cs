@@ -7,7 +7,7 @@ namespace TeletextMeddler
     /// </summary>
     public static class TTValidate
     {
-        private static bool Hex(string sIn, int iDigits, out int iOut)
+        internal static bool Hex(string sIn, int iDigits, out int iOut)
         {
             iOut = 0;
             return !string.IsNullOrEmpty(sIn) && sIn.Length <= iDigits &&
