@@ -257,7 +257,6 @@ namespace TeletextMeddler
         public void SetFastText(TTFastText ftIn, byte[] bDCLC)
         {
             Viewer.Page.SetFastText(ftIn, bDCLC);
-            Viewer.PopulateFastText();
             Viewer.Refresh();
             FileMgr.Modified = true;
         }

@@ -83,6 +83,7 @@ namespace TeletextMeddler
                 return;
             }
             _Page.CRC = tIns.OrderByDescending(k => k.Value).First().Key;
+            TTUI.TBCRC.Text = _Page.CRC.ToString("X4");
             UpdateCRC();
         }
     }

@@ -61,13 +61,15 @@ namespace TeletextMeddler
         }
 
         /// <summary>
-        /// Draws the page again after an edit and updates the calculated CRC.
+        /// Draws the page again after an edit, fills the FastText rows again and updates the
+        /// calculated CRC.
         /// </summary>
         public void Refresh()
         {
             Draw();
             if (!Blank)
                 TTUI.CLang.SelectedIndex = (int)_Page.Language;
+            PopulateFastText();
             StatusBar.UpdateCRC();
         }
 

@@ -97,6 +97,19 @@ public class PageCommandTests : WindowTest
     }
 
     [Fact]
+    public void PastedX27ShowsItsLinksAtOnce()
+    {
+        var ftLinks = new TTFastText();
+        ftLinks.Link[0] = new TTMPS { Mag = 1, Page = 0x23, SubPage = 0x0004 };
+        Shown.SetFastText(ftLinks);
+        TTUI.M27Copy.PerformClick();
+        TTUI.ABNext.PerformClick();
+        TTUI.M27Paste.PerformClick();
+        Assert.Equal("123", TTUI.FTPage[0].Text);
+        Assert.Equal("0004", TTUI.FTSPage[0].Text);
+    }
+
+    [Fact]
     public void BadHexInTheCRCBoxChangesNothing()
     {
         TTUI.TBCRC.Text = "XYZ";
@@ -140,6 +153,7 @@ public class CRCToolTests : WindowTest
         Win.TextCursor.Command(Keys.F6);
         Assert.Equal(0x2222, Shown.CRC);
         Assert.Equal("CRC: 2222", TTUI.SBPageCRC.Text);
+        Assert.Equal("2222", TTUI.TBCRC.Text);
         Assert.EndsWith("*", Win.Text);
     }
 
