@@ -59,11 +59,7 @@ namespace TeletextMeddler
             Viewer = new TTViewer(PBViewer, StatusBar);
             AddressBar = new TTAddressBar(Viewer, StatusBar, null);
             TextCursor = new TTCursor(this, Viewer, AddressBar, StatusBar);
-            AddressBar.Clear();
-            Viewer.Page = null;
-            TextCursor.Reset();
-            StatusBar.Pages = 0;
-            FileMgr.Close();
+            CloseFile();
         }
 
         #region Files
