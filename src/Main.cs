@@ -75,7 +75,6 @@ namespace TeletextMeddler
             Viewer.Page = null;
             TextCursor.Reset();
             StatusBar.Pages = Binder.Count;
-            // The getter adds to its counts on every read, so it is read once per binder.
             StatusBar.CRCTree = Binder.CRCTree;
             if (Binder.Count > 0)
                 AddressBar.Reset();

@@ -66,7 +66,7 @@ namespace TeletextMeddler
             if (TTValidate.Page(TBPage.Text, ref bPage))
             {
                 TBPage.BackColor = SystemColors.Window;
-                BOK.Enabled = true;
+                BOK.Enabled = TBSPage.BackColor != Color.Red;
                 return true;
             }
             TBPage.BackColor = Color.Red;
@@ -79,7 +79,7 @@ namespace TeletextMeddler
             if (TTValidate.SubPage(TBSPage.Text, ref uSPage))
             {
                 TBSPage.BackColor = SystemColors.Window;
-                BOK.Enabled = true;
+                BOK.Enabled = TBPage.BackColor != Color.Red;
                 return true;
             }
             TBSPage.BackColor = Color.Red;

@@ -18,11 +18,12 @@ public class DividingLine : Control
         base.OnPaint(e);
         Graphics G = e.Graphics;
 
-        var penDark = new Pen(SystemColors.ControlDark, 1);
-        var penLight = new Pen(SystemColors.ControlLightLight, 1);
-
-        G.DrawLine(penDark, 0, 0, Width, 0);
-        G.DrawLine(penLight, 0, 1, Width, 1);
+        using (var penDark = new Pen(SystemColors.ControlDark, 1))
+        using (var penLight = new Pen(SystemColors.ControlLightLight, 1))
+        {
+            G.DrawLine(penDark, 0, 0, Width, 0);
+            G.DrawLine(penLight, 0, 1, Width, 1);
+        }
     }
 }
 

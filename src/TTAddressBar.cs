@@ -345,10 +345,9 @@ namespace TeletextMeddler
             TTUI.ABInst.Enabled = false;
             TTUI.ABBack.Enabled = false;
             TTUI.ABNext.Enabled = false;
-            // Releases the binder and the cached address and key lists.
-            bMain = null;
+            // Releases the cached address and key lists; the binder stays for Reset or GoTo.
             Selected = null;
-            Keys = null;
+            Keys = new TTKeys();
             EventsOn(); //These are turned back on for Reset() calls.
         }
     }

@@ -160,8 +160,8 @@ namespace TeletextMeddler {
             catch (IOException) {
                 MessageBox.Show("Specified input file has been locked for access by another program.", "Unable To Open File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-            catch (AccessViolationException) {
-                MessageBox.Show("Specified input file has been locked for access by another program.", "Unable To Open File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            catch (UnauthorizedAccessException) {
+                MessageBox.Show("Access to the specified input file was denied.", "Unable To Open File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 
@@ -213,8 +213,8 @@ namespace TeletextMeddler {
                     "Unable To Save File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 cleanSave = false;
             }
-            catch (AccessViolationException) {
-                MessageBox.Show("Error: Specified output file has been locked for access by another program.",
+            catch (UnauthorizedAccessException) {
+                MessageBox.Show("Error: Access to the specified output file was denied.",
                     "Unable To Save File", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 cleanSave = false;
             }

@@ -5,7 +5,8 @@ namespace TeletextMeddler {
     public class TTCRCBinder : TTBinder {
         public Dictionary<byte, Dictionary<byte, Dictionary<ushort, Dictionary<ushort, int>>>> CRCTree {
             get {
-                // Work out duplicated CRC's
+                // Work out duplicated CRC's, counting afresh on every read
+                _CRCTree.Clear();
                 foreach (byte mgKey in Keys())
                     foreach (byte pgKey in Keys(mgKey))
                         foreach (ushort sPgKey in Keys(mgKey, pgKey))

@@ -134,7 +134,7 @@ namespace TeletextMeddler
         {
             var options = new ParallelOptions { MaxDegreeOfParallelism = 4 };
             var bMatch = new List<List<byte>>();
-            Parallel.For(0, 25, options, x =>
+            Parallel.For(0, 26, options, x =>
             {
                 var p = (byte)x;
                 for (byte i = 0; i < 40; i++)

@@ -71,7 +71,7 @@ namespace TeletextMeddler {
                 // Single instance bit operations on all bits and-ed with it's inverse
 
                 byte tNext = (byte)(Set + 1);
-                if (Set < 0x79 && !SubList.Contains(tNext)) SubList.Add(tNext);
+                if (Set < 0x7F && !SubList.Contains(tNext)) SubList.Add(tNext);
 
                 tNext = (byte)(Set - 1);
                 if (Set > 0x00 && !SubList.Contains(tNext)) SubList.Add(tNext);

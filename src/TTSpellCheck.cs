@@ -23,7 +23,7 @@ namespace TeletextMeddler
     public class TTSpellCheck
     {
         HashSet<string> _Dictionary;
-        List<string> _DictionaryList;
+        List<string> _DictionaryList = new List<string>();
         public bool DictionaryLoaded { get; private set; }
 
 
@@ -269,8 +269,7 @@ namespace TeletextMeddler
                 TTDebug.Message("Error accessing the dictionary file.");
             }
 
-            // DictionaryLoaded stays as it was on failure, so an earlier successful load still
-            // reports loaded while the unloaded empty sets are used.
+            // UnloadDictionary cleared DictionaryLoaded, so it is true only after a successful load.
             if (bResult) { DictionaryLoaded = true; }
             return bResult;
         }
@@ -281,6 +280,7 @@ namespace TeletextMeddler
             {
                 _Dictionary = new HashSet<string>();
                 _DictionaryList = new List<string>();
+                DictionaryLoaded = false;
             }
         }
     }

@@ -136,7 +136,7 @@ namespace TeletextMeddler
                     break;
                 case UndoStates.Address:
                     {
-                        TTMPSI mCurrent = TTBB.AddressBar.Selected;
+                        TTMPS mCurrent = pgChanged.ID;
                         ueStack.Add(new TTUndoEntry()
                         {
                             Kind = UndoStates.Address,
@@ -148,7 +148,7 @@ namespace TeletextMeddler
                                 Mag = mCurrent.Mag,
                                 Page = mCurrent.Page,
                                 SubPage = mCurrent.SubPage,
-                                Instance = mCurrent.Instance
+                                Instance = TTBB.AddressBar.Selected.Instance
                             }
                         });
                         break;

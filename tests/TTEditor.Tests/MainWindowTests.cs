@@ -33,6 +33,9 @@ public class MainWindowTests : WindowTest
         Assert.Equal("100/0001", Address);
         TTUI.ABMag.SelectedIndex = 1;
         Assert.Equal("200/0000", Address);
+        Win.AddressBar.Clear();
+        Win.AddressBar.Reset();
+        Assert.Equal("100/0000", Address);
     }
 
     [Fact]

@@ -148,6 +148,7 @@ public class CRCToolTests : WindowTest
     public void HarmonizePicksTheMajorityCRC()
     {
         Assert.Equal("CRCs: 1", TTUI.SBCRCsLoaded.Text);
+        Assert.Equal(2, Win.Binder.CRCTree[1][0][0][0x2222]);
         Assert.Equal(2, TTUI.SBTree.Items.Count);
         Click(0, 1);
         Win.TextCursor.Command(Keys.F6);
