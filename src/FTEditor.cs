@@ -24,7 +24,7 @@ public FTEditor (TTFastText ftIn, TTFastText ftOut, byte [] bCIn)
 	TSPages[0] = TBRSPage; TSPages[1] = TBGSPage; TSPages[2] = TBYSPage;
 	TSPages[3] = TBBSPage; TSPages[4] = TBWSPage; TSPages[5] = TBISPage;
 	for (byte Row = 0; Row < 6; Row ++) {
-		CMags[Row].Text = ((int) ftCI.Link[Row].Mag).ToString();
+		CMags[Row].Text = ftCI.Link[Row].Mag.ToString();
 		TPages[Row].Text = ftCI.Link[Row].Page.ToString("X2");
 		TSPages[Row].Text = ftCI.Link[Row].SubPage.ToString("X4"); }
 	TBDC.Text = bDCLC[0].ToString("X1");
@@ -75,10 +75,10 @@ private bool ValidateLC()
 private void TBRPage_TextChanged(object sender, EventArgs e)
 	{ ValidatePage(0); }
 
-private void TBYPage_TextChanged(object sender, EventArgs e)
+private void TBGPage_TextChanged(object sender, EventArgs e)
 	{ ValidatePage(1); }
 
-private void TBGPage_TextChanged(object sender, EventArgs e)
+private void TBYPage_TextChanged(object sender, EventArgs e)
 	{ ValidatePage(2); }
 
 private void TBBPage_TextChanged(object sender, EventArgs e)
@@ -93,10 +93,10 @@ private void TBIPage_TextChanged(object sender, EventArgs e)
 private void TBRSPage_TextChanged(object sender, EventArgs e)
 	{ ValidateSPage(0); }
 
-private void TBYSPage_TextChanged(object sender, EventArgs e)
+private void TBGSPage_TextChanged(object sender, EventArgs e)
 	{ ValidateSPage(1); }
 
-private void TBGSPage_TextChanged(object sender, EventArgs e)
+private void TBYSPage_TextChanged(object sender, EventArgs e)
 	{ ValidateSPage(2); }
 
 private void TBBSPage_TextChanged(object sender, EventArgs e)
@@ -570,7 +570,7 @@ private void InitializeComponent()
 	TBGPage.Name = "TBGPage";
 	TBGPage.Size = new System.Drawing.Size(48, 20);
 	TBGPage.TabIndex = 4;
-	TBGPage.TextChanged += new System.EventHandler(TBYPage_TextChanged);
+	TBGPage.TextChanged += new System.EventHandler(TBGPage_TextChanged);
 	// 
 	// TBYPage
 	// 
@@ -579,7 +579,7 @@ private void InitializeComponent()
 	TBYPage.Name = "TBYPage";
 	TBYPage.Size = new System.Drawing.Size(48, 20);
 	TBYPage.TabIndex = 7;
-	TBYPage.TextChanged += new System.EventHandler(TBGPage_TextChanged);
+	TBYPage.TextChanged += new System.EventHandler(TBYPage_TextChanged);
 	// 
 	// TBBPage
 	// 
@@ -615,7 +615,7 @@ private void InitializeComponent()
 	TBGSPage.Name = "TBGSPage";
 	TBGSPage.Size = new System.Drawing.Size(96, 20);
 	TBGSPage.TabIndex = 5;
-	TBGSPage.TextChanged += new System.EventHandler(TBYSPage_TextChanged);
+	TBGSPage.TextChanged += new System.EventHandler(TBGSPage_TextChanged);
 	// 
 	// TBYSPage
 	// 
@@ -624,7 +624,7 @@ private void InitializeComponent()
 	TBYSPage.Name = "TBYSPage";
 	TBYSPage.Size = new System.Drawing.Size(96, 20);
 	TBYSPage.TabIndex = 8;
-	TBYSPage.TextChanged += new System.EventHandler(TBGSPage_TextChanged);
+	TBYSPage.TextChanged += new System.EventHandler(TBYSPage_TextChanged);
 	// 
 	// TBBSPage
 	// 
