@@ -43,7 +43,7 @@ namespace TeletextMeddler
             public IList<TTPage> Instance;
         }
 
-        private List<string> KC(IList<TTPage> lpIn)
+        private List<string> InstanceLabels(IList<TTPage> lpIn)
         {
             List<string> l = new List<string>();
             // Labels are 1-based with four digits, so three instances give "0001", "0002" and
@@ -121,28 +121,28 @@ namespace TeletextMeddler
         private void KInstance()
         {
             Keys.Instance = bMain.Keys(Selected.Mag, Selected.Page, Selected.SubPage);
-            TTUI.ABInst.ComboBox.DataSource = KC(Keys.Instance);
+            TTUI.ABInst.ComboBox.DataSource = InstanceLabels(Keys.Instance);
         }
 
         //Methods used within GoTo to reset the text address bar controls to the fields of a new TTMPSI.
-        private void VMag(byte mIndex)
+        private void VMag(byte mIn)
         {
             KMag();
             // Selection is by value, so the item must match the refilled list: the magazine as a
             // byte, and page and subpage as the same hex strings that KPage and KSubPage produce.
-            TTUI.ABMag.SelectedItem = mIndex;
+            TTUI.ABMag.SelectedItem = mIn;
         }
 
-        private void VPage(string pIndex)
+        private void VPage(string pIn)
         {
             KPage();
-            TTUI.ABPage.SelectedItem = pIndex;
+            TTUI.ABPage.SelectedItem = pIn;
         }
 
-        private void VSubPage(string sIndex)
+        private void VSubPage(string sIn)
         {
             KSubPage();
-            TTUI.ABSPage.SelectedItem = sIndex;
+            TTUI.ABSPage.SelectedItem = sIn;
         }
 
         public int Mag //Methods used by reset and GoTo to update controls.
