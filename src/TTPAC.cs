@@ -47,7 +47,7 @@ namespace TeletextMeddler
 		{
 			TTMPS tOut = new TTMPS
 			{
-				Mag     = (byte)((bPM ^ ((bIn[3] & 8) >> 3) + ((bIn[5] & 0x0C) >> 01)) & 7),
+				Mag     = (byte)((bPM ^ ((bIn[3] & 8) >> 3) + ((bIn[5] & 0x0C) >> 1)) & 7),
 				Page    = (byte)((bIn[1] << 4)  + bIn[0]),
 				SubPage = (ushort)(bIn[2] + ((bIn[3] & 7) << 4) +
 								   (bIn[4] << 8) + ((bIn[5] & 3) << 12))

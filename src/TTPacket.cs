@@ -24,7 +24,7 @@ namespace TeletextMeddler
 				byte bPac = TTEncoding.HDec(bIn[1]);
 				if (bMag != 0xFF && bPac != 0xFF)
 				{
-					MagNumber    = (byte)((bMag & 7));
+					MagNumber    = (byte)(bMag & 7);
 					PacketNumber = (byte)(((bMag & 8) >> 3) + (bPac << 1));
 					if (PacketNumber == 0)
 						for (byte i = 0; i < 8; i++)
