@@ -332,7 +332,7 @@ namespace TeletextMeddler
 
         public void Clear()
         {
-            EventsOff(); //Events would fire as we started nulling comboboxes and as they can reference the database they would trigger $deref exceptions.
+            EventsOff(); //Events would fire as we started nulling comboboxes and as they can reference the database they would trigger null reference exceptions.
             TTUI.ABMag.ComboBox.DataSource = null; //Comboboxes won't populate (barring abusive use of datasources in SelectedIndexChanged...)
             TTUI.ABPage.ComboBox.DataSource = null;
             TTUI.ABSPage.ComboBox.DataSource = null;

@@ -131,7 +131,7 @@ namespace TeletextMeddler
                     int distance = WordBitDistance(corrupted, word);
                     if (distance <= maxDistance)
                     {
-                        /// Very weak formula for deciding equally close suggestions.
+                        // Very weak formula for deciding equally close suggestions.
                         int diffChars = DifferingCharacters(corrupted, word);
                         results.Add((word, distance, diffChars));
                     }
